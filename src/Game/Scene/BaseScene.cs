@@ -1,0 +1,21 @@
+using UnityEngine;
+
+namespace Game.Scene
+{
+	/// <summary>
+	/// Falls back to Camera.main when no camera is assigned in the inspector.
+	/// </summary>
+	public class BaseScene : GameBehaviour
+	{
+		public Camera cameraObject;
+
+		protected virtual void Start()
+		{
+			bool flag = this.cameraObject == null;
+			if (flag)
+			{
+				this.cameraObject = Camera.main;
+			}
+		}
+	}
+}
