@@ -211,6 +211,38 @@ public class PlaneBehaviour : GameBehaviour
 	}
 
 	/// <summary>
+	/// Maps the touch through rect (see GetTouchPoint) and feeds RollInput with the over-input and
+	/// the move since touchPositionLog, every frame.
+	/// </summary>
+	public PlaneBehaviour.OverInput TouchPoint(ref Vector2 touch_point, Rect rect)
+	{
+		PlaneBehaviour.OverInput over = PlaneBehaviour.GetTouchPoint(ref touch_point, rect);
+		this.RollInput(over, Vector2.Distance(touch_point, this.touchPositionLog));
+		return over;
+	}
+
+	/// <summary>
+	/// The touch in centred viewport units (-0.5 to 0.5) mapped through rect to -1..1 on each axis
+	/// and clamped; Left or Right when it lies beyond the rect's side. No touch leaves touch_point
+	/// as it is and gives None.
+	/// </summary>
+	public static PlaneBehaviour.OverInput GetTouchPoint(ref Vector2 touch_point, Rect rect)
+	{
+		if (InputManager.GetTouchCount() == 0)
+		{
+			return PlaneBehaviour.OverInput.None;
+		}
+		Vector2 touch = InputManager.GetTouchPosition();
+		Vector2 p = new Vector2(touch.x / Screen.width - 0.5f, touch.y / Screen.height - 0.5f);
+		touch_point = new Vector2(Mathf.Clamp((p.x - rect.center.x) / (rect.width / 2f), -1f, 1f), Mathf.Clamp((p.y - rect.center.y) / (rect.height / 2f), -1f, 1f));
+		if (p.x < rect.xMin)
+		{
+			return PlaneBehaviour.OverInput.Left;
+		}
+		return rect.xMax < p.x ? PlaneBehaviour.OverInput.Right : PlaneBehaviour.OverInput.None;
+	}
+
+	/// <summary>
 	/// Steps the touch state machine and returns the tweened target position as it stood before
 	/// this frame's update. Roll passes to Rolling after one frame, and Rolling ignores touch.
 	/// </summary>
@@ -419,11 +451,11 @@ public class PlaneBehaviour : GameBehaviour
 	}
 
 	/// <summary>
-	/// Kills every active DOTween tween, not only this one, before starting a 0.25 s move.
+	/// Kills only the touch position object's own tween before starting a 0.25 s move.
 	/// </summary>
 	private void setTweenTouchPosition(Vector3 pos)
 	{
-		DOTween.KillAll(false);
+		this.touchPositionObject.transform.DOKill();
 		this.touchPositionObject.transform.DOLocalMove(pos, 0.25f, false);
 	}
 }

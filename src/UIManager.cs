@@ -4,7 +4,6 @@ using Game.UI;
 using SolsaVex;
 
 using Data;
-using Text;
 
 /// <summary>
 /// UI管理

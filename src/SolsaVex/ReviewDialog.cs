@@ -40,8 +40,8 @@ namespace SolsaVex {
                     if(Application.systemLanguage == SystemLanguage.Japanese) {
                         is_JP = true;
                     }
-                    DialogManager.Instance.SetLabel(GameData.GetString(STRING_BUTTON_YES, true), GameData.GetString(STRING_BUTTON_NO, true), GameData.GetString(STRING_BUTTON_NO, true));
-                    DialogManager.Instance.ShowSelectDialog(GameData.GetString(STRING_TITLE, true), GameData.GetString(STRING_COMMENT, true), delegate(bool result) {
+                    DialogManager.Instance.SetLabel(GameData.GetString(STRING_BUTTON_YES, is_JP), GameData.GetString(STRING_BUTTON_NO, is_JP), GameData.GetString(STRING_BUTTON_NO, is_JP));
+                    DialogManager.Instance.ShowSelectDialog(GameData.GetString(STRING_TITLE, is_JP), GameData.GetString(STRING_COMMENT, is_JP), delegate(bool result) {
                         if(result == true) {
                             // Declining leaves the flag unset, so the next listed count asks
                             // again.

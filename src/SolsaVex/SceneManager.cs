@@ -72,9 +72,9 @@ namespace SolsaVex {
             targetSceneName = targetScene;
             Debug.Log("SceneManager.steped[" + steped + "]");
             // もし、フェードアウトを行った後で呼ばれたらすぐにロードする
-            if(steped == STEP.FADE_OUT) {
-                // steped is FADE_OUT from FadeOut until the scene loads, including while that fade
-                // still runs, so this also loads at once mid-fade-out.
+            if(steped == STEP.FADE_OUT && step != STEP.FADE_OUT) {
+                // step leaves FADE_OUT once the fade-out has ended; a Load mid-fade-out falls
+                // through to the last branch and loads when the fade ends.
                 _loadScene();
             // もし、フェードアウトを行っていなくて、遷移中じゃない場合はフェードアウトをスタートさせる
             }else if(IsFading() == false){

@@ -117,6 +117,11 @@ namespace Game.Scene
 			Camera.main.transform.localEulerAngles = new Vector3(-this.obj_camera_rot.transform.eulerAngles.x, 0f, -this.obj_camera_rot.transform.eulerAngles.z);
 		}
 
+		public PlaneBehaviour.OverInput TouchPoint(ref Vector2 touch_point, Rect rect)
+		{
+			return PlaneBehaviour.GetTouchPoint(ref touch_point, rect);
+		}
+
 		/// <summary>
 		/// Eases obj_rot_y's local y back to 0 over 0.25 s.
 		/// </summary>

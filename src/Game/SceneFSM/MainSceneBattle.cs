@@ -1,5 +1,4 @@
 using SolsaVex;
-using Game.Manager;
 using Game.UI;
 using UnityEngine;
 
@@ -27,9 +26,9 @@ namespace Game.SceneFSM
 		}
         public override void OnUpdate()
         {
-			// GetKey is true on every frame the key is held, so holding Space flips the pause on
-			// each frame.
-			if( Input.GetKey(KeyCode.Space) == true )
+			// GetKeyDown is true only on the frame Space goes down, so one press flips the pause
+			// once.
+			if( Input.GetKeyDown(KeyCode.Space) == true )
 			{
 				pause = !pause;
 				if( pause == true )

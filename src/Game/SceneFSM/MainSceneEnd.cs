@@ -1,5 +1,4 @@
 using SolsaVex;
-using Game.Manager;
 using Game.UI;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using SolsaVex;
-using Game.Manager;
 using Game.UI;
 
 namespace Game.SceneFSM

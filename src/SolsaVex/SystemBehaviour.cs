@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace SolsaVex {
+    public class SystemBehaviour : MonoBehaviour {
+    }
+}
