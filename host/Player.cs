@@ -23,7 +23,7 @@ namespace Host
 					case "release": EngineHost.SetMouse(false, mouse); return;
 					case "key":
 						var k = (KeyCode)System.Enum.Parse(typeof(KeyCode), a[1], true);
-						EngineHost.SetKey(k, true); EngineHost.Frame(); EngineHost.SetKey(k, false); System.Console.WriteLine("DBG ts=" + Time.timeScale + " dt=" + Time.deltaTime); return;
+						EngineHost.SetKey(k, true); EngineHost.Frame(); EngineHost.SetKey(k, false); return;
 					case "click":
 						var g = GameObject.Find(a[1]);
 						if (g == null) throw new System.Exception("no active object " + a[1]);

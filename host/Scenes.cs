@@ -135,7 +135,7 @@ namespace Host
 				var exit = Go("ExitMenu", root);
 				exit.AddComponent<UIGameExitMenuDialog>().exitLabel = Label("ExitMenuLabel", exit);
 				var over = Go("GameOver", root);
-				var overOther = Label("GameOverOtherGame", over).gameObject;
+				var overOther = Label("GameOverOtherGame", over, "Other games").gameObject;
 
 				var f16 = Go("F16", null, 0, 0.4f);
 				var pb = f16.AddComponent<PlaneBehaviour>();

@@ -10,14 +10,6 @@ namespace SolsaVex {
 
         private System.Action<bool> callback;
 
-        private void Awake() {
-            if(this != SingletonBehaviour<DialogManager>.Instance) {
-                Destroy(this);
-                return;
-            }
-            DontDestroyOnLoad(gameObject);
-        }
-
         public void SetLabel(string yes, string no, string ok) {
             yesLabel.text = yes;
             noLabel.text = no;

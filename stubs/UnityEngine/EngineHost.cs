@@ -83,7 +83,7 @@ namespace UnityEngine
 
         public static GameObject Find(string name) => objects.Find(g => g.name == name);
         public static void SetMouse(bool held, Vector2 position) { Input.held = held; Input.mouse = new Vector3(position.x, position.y, 0); }
-        public static void SetKey(KeyCode key, bool held) { if (held) Input.keys.Add(key); else Input.keys.Remove(key); }
+        public static void SetKey(KeyCode key, bool held) { if (held) Input.keys.Add(key); else { Input.keys.Remove(key); Input.lastKeys.Remove(key); } }
         public static void SetTouches(params Touch[] touches) => Input.touches = touches ?? new Touch[0];
         public static void SetAxis(string name, float value) => Input.axes[name] = value;
         public static void SetPlatform(RuntimePlatform platform) => Application.platform = platform;
