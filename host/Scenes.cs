@@ -15,6 +15,7 @@ namespace Host
 			var g = new GameObject(name);
 			if (parent != null) g.transform.parent = parent.transform;
 			g.transform.localPosition = new Vector3(x, y, z);
+			g.transform.localScale = Vector3.one;
 			return g;
 		}
 
