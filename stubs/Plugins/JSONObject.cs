@@ -7,5 +7,6 @@ public class JSONObject
     JSONObject(JsonData d) { this.d = d; }
     public JSONObject(string json) : this(JsonMapper.ToObject(json)) { }
     public JSONObject GetField(string name) { return d != null && d.IsObject && d.ContainsKey(name) ? new JSONObject(d[name]) : null; }
-    public string str { get { return d != null && d.IsString ? (string)d : null; } }
+    // As the plug-in keeps it: the text between the quotes, its escapes not turned into characters.
+    public string str { get { return d != null && d.IsString ? d.ToJson().Substring(1, d.ToJson().Length - 2) : null; } }
 }
