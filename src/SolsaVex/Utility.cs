@@ -6,8 +6,6 @@ namespace SolsaVex {
         /// Turns JSON escape sequences (\n, \t, \r, \", \\, \/, \uXXXX) into their characters.
         /// </summary>
         public static string ConvertString(string text) {
-            if(text == null)
-                return null;
             return Regex.Replace(text, @"\\(u[0-9a-fA-F]{4}|[""\\/nrt])", m => {
                 string s = m.Groups[1].Value;
                 switch(s[0]) {
