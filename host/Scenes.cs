@@ -78,16 +78,23 @@ namespace Host
 					.AddComponent<ColorFadeTransition>().FadeColor = Vector3.zero;
 			});
 
-			EngineHost.RegisterScene("BootScene", () =>
+			// Each scene that can be played by itself holds the SoundManager; the first one kept lives on.
+			void Sound()
 			{
-				Go("BootScene").AddComponent<BootScene>();
 				var sm = Go("SoundManager").AddComponent<SoundManager>();
 				sm.bgmList = bgm;
 				sm.seList = se;
+			}
+
+			EngineHost.RegisterScene("BootScene", () =>
+			{
+				Go("BootScene").AddComponent<BootScene>();
+				Sound();
 			});
 
 			EngineHost.RegisterScene("TitleScene", () =>
 			{
+				Sound();
 				var look = Go("LookAtTarget");
 				MainCamera(look, 1, -5);
 				var root = UIRoot(out _);
@@ -122,6 +129,7 @@ namespace Host
 
 			EngineHost.RegisterScene("MainScene", () =>
 			{
+				Sound();
 				var c3 = MainCamera(null, 1, -3);
 				var root = UIRoot(out var c2);
 				root.AddComponent<NGUIObjectPool>();

@@ -51,6 +51,7 @@ public class MissileBehaviour : GameBehaviour {
 
         this.moveDir = Vector3.zero;
         this.targetBehaviour = null;
+        this.isDropFinish = false;
 
         this.count = _count;
 

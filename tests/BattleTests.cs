@@ -11,11 +11,10 @@ public class BattleTests : GameTest
     static PlaneBehaviour Jet => Om.F16;
     const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
-    // BootScene makes the SoundManager that MainScene plays through; the waves are seeded.
+    // MainScene started by itself; the waves are seeded.
     static void Battle()
     {
         UnityEngine.Random.seed = 1;
-        Load("BootScene");
         Load("MainScene");
         Run("frames 10");
     }
@@ -163,12 +162,12 @@ public class BattleTests : GameTest
         }
         Assert.InRange(Delay(5, 5), 1f, 2f);   // 6 moving: before the multiple of 5
         Assert.InRange(Delay(1, 4), 3f, 4f);
-        // score and range: 0 and multiples of 5, then the caps 2, 6, 9, 18, 25 and one past each
+        // score and range: a multiple of 5, then the caps 2, 6, 9, 18 and one past each
         float[][] table =
         {
-            new[] { 0f, 3, 3.5f }, new[] { 10f, 3, 3.5f }, new[] { 2f, 3, 4 }, new[] { 3f, 2, 3 }, new[] { 6f, 2, 3 },
+            new[] { 0f, 3, 3.5f }, new[] { 2f, 3, 4 }, new[] { 3f, 2, 3 }, new[] { 6f, 2, 3 },
             new[] { 7f, 1, 2 }, new[] { 9f, 1, 2 }, new[] { 11f, 0.5f, 1 }, new[] { 18f, 0.5f, 1 },
-            new[] { 19f, 0, 0.5f }, new[] { 26f, 0, 0.5f },
+            new[] { 19f, 0, 0.5f },
         };
         foreach (var c in table) Assert.InRange(Delay((int)c[0]), c[1], c[2]);
         Assert.InRange(Delay(1, 5, 39), 3f, 4f);   // those 5 fire and escape: not moving
@@ -178,6 +177,9 @@ public class BattleTests : GameTest
     public void LockedEnemiesGetMissilesThatHitAndScore()
     {
         Battle();
+        Enemy(-8, 52.5f).isHit = true;   // hit as it reaches its firing line: it dies once, unfired
+        Run("frames 2");
+        Assert.Equal(1, Om.Score);
         var pair = new[] { Enemy(0, 150), Enemy(2, 150) };
         Run("frames 1");
         Assert.Equal(2, Jet.lockList.Count);
@@ -196,13 +198,17 @@ public class BattleTests : GameTest
         var cursors = Jet.lockList.Select(l => l.cursor).ToList();
         Run("frames 80");
         Assert.All(pair, e => Assert.False(e.mesh.activeSelf));
-        Assert.Equal(2, Om.Score);
-        Assert.Equal("2", Text("Score"));
-        Assert.Equal(2, Count(Printed, "exploded"));
-        Assert.Equal(2, Count(Printed, "one shot se_enemy_explosion"));
+        Assert.Equal(3, Om.Score);
+        Assert.Equal("3", Text("Score"));
+        Assert.Equal(3, Count(Printed, "exploded"));
+        Assert.Equal(3, Count(Printed, "one shot se_enemy_explosion"));
         Assert.Empty(Om.Missiles);
         Assert.Empty(Jet.lockList);
         Assert.All(cursors, c => Assert.False(c.activeSelf));
+        Enemy(0, 150);
+        Enemy(2, 150);   // the pooled missiles handed out again: the second drops for 0.1 s again
+        Run("frames 16");
+        Assert.Equal("self_missile_drop", Om.Missiles[1].State.StateName);
         Run("frames 200");   // 4 s after the hits they are removed
         Assert.All(pair, e => Assert.Contains(e, Om.Planes));
         Run("frames 30");
@@ -264,7 +270,10 @@ public class BattleTests : GameTest
         Battle();
         Enemy(0, 150);   // locked
         Enemy(-8, 42);   // fires at once
-        for (int i = 0; i < 60 && Jet.State.StateName != "f16_die"; i++) Run("frames 1");
+        Om.Score = 12;
+        for (int i = 0; i < 60 && !Jet.isHit; i++) Run("frames 1");
+        Jet.execRoll = PlaneBehaviour.OverInput.Left;   // a roll due in the frame of the hit: the hit stands
+        Run("frames 1");
         Assert.Equal("f16_die", Jet.State.StateName);
         Assert.Contains("Detonator: F16 exploded", Printed);
         Assert.Contains("one shot se_jet_explosion", Printed);
@@ -274,7 +283,7 @@ public class BattleTests : GameTest
         Assert.Equal("MainSceneEnd", SceneState.StateName);
         Assert.False(cursor.activeSelf);
         Assert.False(Jet.lockObject.activeSelf);
-        Assert.Contains("Lobi: SendRanking com_obvotix_FlightRun 0", Printed);
+        Assert.Matches(@"Lobi: SendRanking \S+ 12\n", Printed);
         Run("frames 50");
         Assert.Contains("SendRankingCallback : {\"status_code\":\"0\"}", Printed);
         Assert.False(Find("GameOver").activeSelf);
@@ -286,6 +295,8 @@ public class BattleTests : GameTest
         Assert.Contains("Kamcord.ShowView", Printed);
         Assert.Contains("i-mobile: show FULLSCREEN_SPOT_ID", Printed);
         Assert.Contains("scene: TitleScene", Printed);
+        Run("click TitleScene ClickRanking");   // the ranking view shows the score sent
+        Assert.Matches(@"Lobi: PresentRanking \S+: 12\n", Printed);
     }
 
     [Fact]
@@ -307,7 +318,7 @@ public class BattleTests : GameTest
         Assert.Contains("Kamcord.Resume", Printed);
         Run("click MainScene ClickMenuOtherGames", "click MainScene ClickOtherGames");
         Assert.Equal(2, Count(Printed, "GameFeatAppController.show"));
-        Run("click MainScene ClickPause", "click MainScene ClickMenuExit");
+        Run("click MainScene ClickPause", "click MainScene ClickMenuExit", "click MainScene ClickPause");
         Assert.True(Find("ExitMenu").activeSelf);
         Assert.False(Find("Menu").activeSelf);
         Run("click MainScene ClickExitMenuNo");

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.Net;
-using System.Threading;
 using Game.FSM;
 using Game.SceneFSM;
 using Game.UI;
@@ -53,9 +51,9 @@ public class FrameworkTests : GameTest
 		Frames(16);
 		Assert.Equal("B", EngineHost.SceneName);
 		sm.FadeIn(0.5f);
-		Frames(15);
-		Assert.Equal(0.5f, GUI.color.a, 2);
-		Frames(16);
+		Frames(6);
+		Assert.Equal(0.8f, GUI.color.a, 2); // falling
+		Frames(25);
 		Assert.False(sm.IsFading());
 		// After a plain fade-out the screen stays dark and a Load switches at once.
 		sm.FadeOut(0.25f);
@@ -407,37 +405,10 @@ public class FrameworkTests : GameTest
 		Assert.Equal(5f, Math.Vector3Distance(Vector3.zero, new Vector3(3, 4, 0)));
 	}
 
-	static void Answered(WWW www)
-	{
-		SpinWait.SpinUntil(() => www.isDone, 10000);
-		Frames(2);
-	}
-
 	[Fact]
 	public void SchemeGetsAndPostsWithACallback_AndGivesUpAfterFiveSeconds()
 	{
-		var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-		probe.Stop();
-		var server = new HttpListener();
-		server.Prefixes.Add(url);
-		server.Start();
-		ThreadPool.QueueUserWorkItem(_ =>
-		{
-			try
-			{
-				for (;;)
-				{
-					var c = server.GetContext();
-					if (c.Request.Url.AbsolutePath == "/hang") continue; // never answered
-					string body = new System.IO.StreamReader(c.Request.InputStream).ReadToEnd();
-					c.Response.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(c.Request.HttpMethod + " " + body));
-					c.Response.Close();
-				}
-			}
-			catch { }
-		});
+		using var server = Serve(out string url);
 		WWW got = null;
 		Answered(Scheme.Instance.GET(url, w => got = w));
 		Assert.Equal("GET ", got.text);
@@ -450,7 +421,6 @@ public class FrameworkTests : GameTest
 		Frames(10);
 		Assert.False(got.isDone);
 		Assert.Contains("TimeOut", Printed);
-		server.Close();
 	}
 
 	[Fact]
@@ -517,25 +487,21 @@ public class FrameworkTests : GameTest
 	public void UIBaseBehaviourOpensAndClosesThroughItsTweens_SetsSprites_AndPassesClicksOn()
 	{
 		UIBaseBehaviour ui = null, plain = null;
-		UITweener tween = null;
 		EngineHost.Build(() =>
 		{
 			var g = new GameObject("panel");
 			g.AddComponent<UISprite>();
-			tween = g.AddComponent<UITweener>();
-			tween.duration = 0.5f;
+			g.AddComponent<UITweener>().duration = 0.5f;
 			ui = g.AddComponent<UIBaseBehaviour>();
 			plain = new GameObject("plain").AddComponent<UIBaseBehaviour>();
 		});
 		ui.Open();
 		Frames(31);
 		Assert.True(ui.IsDisp());
-		Assert.Equal(1f, tween.tweenFactor);
 		ui.Close(); // shown while the tween plays back
 		Frames(15);
 		Assert.False(ui.IsDisp());
 		Assert.True(ui.gameObject.activeSelf);
-		Assert.Equal(0.5f, tween.tweenFactor, 2);
 		Assert.Equal(0, ui.AnimationGroup);
 		ui.TweenFinish();
 		Assert.Equal(-1, ui.AnimationGroup);

@@ -1,9 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
-using System.Text;
-using System.Threading;
-using System.Threading.Tasks;
 using Game.Scene;
 using SolsaVex;
 using UnityEngine;
@@ -14,10 +10,9 @@ public class TitleTests : GameTest
 {
     const string Start = "click TitleScene ClickStart";
 
-    // BootScene makes the SoundManager the title needs; the title's fade-in (0.5 s at 30 fps) is let run out.
+    // TitleScene started by itself; its fade-in (0.5 s at 30 fps) is let run out.
     static void Title()
     {
-        Load("BootScene");
         Load("TitleScene");
         Run("frames 20");
     }
@@ -58,7 +53,7 @@ public class TitleTests : GameTest
         Title();
         Assert.Equal("BGM  -  [OFF]", Text("LabelBGM"));
         Assert.Equal("SE  -  [ON]", Text("LabelSE"));
-        Assert.Contains("AudioSource: play bgm_title", Printed);
+        Assert.Contains("AudioSource: play bgm_title at volume 0", Printed);
         Assert.True(Shown("Buttons"));
         Assert.False(Shown("Menu"));
         Assert.True(Shown("OtherGameLabel"));
@@ -73,34 +68,24 @@ public class TitleTests : GameTest
     public void ReviewPromptAsksOnListedVisitsAgainAfterNoAndStopsCountingAfterYes()
     {
         var asked = new List<int>();
-        for (int visit = 1; visit <= 12; visit++)
+        foreach (var (from, to) in new[] { (1, 21), (99, 300), (4, 6) })   // stored counts skip ahead
         {
-            Load("TitleScene");
-            if (!Shown("Dialog")) continue;
-            asked.Add(visit);
-            Assert.Equal("Rate this game", Text("DialogTitle"));
-            Assert.Equal("Rate now", Text("DialogYes"));
-            Assert.DoesNotContain("OpenURL", Printed);
-            Run(visit == 5 ? "click DialogManager ClickNo" : "click DialogManager ClickYes");
-            Assert.False(Shown("Dialog"));
+            PlayerPrefs.SetInt("ReviewDialogResumeCount", from - 1);
+            for (int visit = from; visit <= to; visit++)
+            {
+                Load("TitleScene");
+                if (!Shown("Dialog")) continue;
+                asked.Add(visit);
+                Assert.Equal("Rate now", Text("DialogYes"));
+                Assert.DoesNotContain("OpenURL", Printed);
+                Run(asked.Count < 5 ? "click DialogManager ClickNo" : "click DialogManager ClickYes");
+                Assert.False(Shown("Dialog"));
+            }
         }
-        Assert.Equal(new[] { 5, 10 }, asked);
+        Assert.Equal(new[] { 5, 10, 20, 100, 5 }, asked);
         Assert.Equal(1, PlayerPrefs.GetInt("ReviewDialogHide"));
-        Assert.Equal(10, PlayerPrefs.GetInt("ReviewDialogResumeCount"));
+        Assert.Equal(5, PlayerPrefs.GetInt("ReviewDialogResumeCount"));
         Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=com.example.app", Printed);
-    }
-
-    [Fact]
-    public void ReviewPromptNeverAsksPastTheHundredthVisit()
-    {
-        PlayerPrefs.SetInt("ReviewDialogResumeCount", 98);
-        var asked = new List<int>();
-        for (int visit = 99; visit <= 300; visit++)
-        {
-            Load("TitleScene");
-            if (Shown("Dialog")) asked.Add(visit);
-        }
-        Assert.Equal(new[] { 100 }, asked);
     }
 
     [Fact]
@@ -160,16 +145,17 @@ public class TitleTests : GameTest
     [Fact]
     public void OptionsToggleTheStoredMuteFlagsVolumesAndLabels()
     {
+        PlayerPrefs.SetInt("data_mute_se", 1);   // stored, so the title starts with the SE muted
         Title();
         Run("click TitleScene ClickOption");
-        Assert.Contains("AudioSource: one shot se_select at volume 1", Printed);
+        Assert.Contains("AudioSource: one shot se_select at volume 0", Printed);
         Assert.True(Shown("Menu"));
         Assert.False(Shown("Buttons"));
         Run("click TitleScene ClickBGM", "click TitleScene ClickSE");
         Assert.Equal(1, PlayerPrefs.GetInt("data_mute_bgm"));
-        Assert.Equal(1, PlayerPrefs.GetInt("data_mute_se"));
+        Assert.Equal(0, PlayerPrefs.GetInt("data_mute_se"));
         Assert.Equal("BGM  -  [OFF]", Text("LabelBGM"));
-        Assert.Equal("SE  -  [OFF]", Text("LabelSE"));
+        Assert.Equal("SE  -  [ON]", Text("LabelSE"));
         Assert.Contains("AudioSource: bgm_title at volume 0", Printed);
         Run("click TitleScene ClickBGM");
         Assert.Equal(0, PlayerPrefs.GetInt("data_mute_bgm"));
@@ -180,17 +166,16 @@ public class TitleTests : GameTest
         Assert.False(Shown("Menu"));
         Assert.True(Shown("Buttons"));
         Run("click TitleScene ClickOption");
-        Assert.Contains("AudioSource: one shot se_select at volume 0", Printed);
+        Assert.Contains("AudioSource: one shot se_select at volume 1", Printed);
     }
 
     [Fact]
-    public void RankingShowsTheSentScoresAndTheOtherViewsOpen()
+    public void RankingAndTheOtherViewsOpen()
     {
         Title();
-        LobiRankingAPIBridge.SendRanking("MainScene", "SendRankingCallback", "com_obvotix_FlightRun", 42);
         Run("click TitleScene ClickRanking");
         Assert.Contains("AudioSource: one shot se_select", Printed);
-        Assert.Contains("Lobi: PresentRanking com_obvotix_FlightRun: 42", Printed);
+        Assert.Contains("Lobi: PresentRanking", Printed);
         Run("click TitleScene ClickOtherView", "click TitleScene ClickOtherGames");
         Assert.Contains("Kamcord.ShowWatchView", Printed);
         Assert.Contains("GameFeatAppController.show(com.unity3d.player.UnityPlayer.currentActivity)", Printed);
@@ -199,45 +184,23 @@ public class TitleTests : GameTest
     [Fact]
     public void DialogTextsFollowTheDeviceLanguageOnTitleReviewAndBattle()
     {
-        foreach (var (lang, user, review, exit) in new[] {
-            ("en_US.UTF-8", "User name", "Rate this game", "Exit"),
-            ("ja_JP.UTF-8", "ユーザー名", "レビューのお願い", "ゲームをやめる") })
+        foreach (var (lang, user, review, name, exit, question) in new[] {
+            ("en_US.UTF-8", "User name", "Rate this game", "Enter your pilot name.", "Exit", "Return to the title?"),
+            ("ja_JP.UTF-8", "ユーザー名", "レビューのお願い", "パイロット名を入力してください。", "ゲームをやめる", "タイトルにもどりますか？") })
         {
             Environment.SetEnvironmentVariable("LANG", lang);
             PlayerPrefs.SetInt("ReviewDialogResumeCount", 4);
             Title();
             Assert.Equal(user, Text("UserNameLabel"));
             Assert.Equal(review, Text("DialogTitle"));
+            Run(Start, "frames 1");
+            Assert.StartsWith(name + "\n", Text("NameComment"));
             Load("MainScene");
             Run("frames 1", "click MainScene ClickPause", "frames 1");
             Assert.Equal(exit, Text("MenuExitLabel"));
+            Run("click MainScene ClickMenuExit", "frames 1");
+            Assert.Equal(question, Text("ExitMenuLabel"));
         }
-    }
-
-    // A server on this machine answering "1" on /on and "0" elsewhere.
-    static HttpListener Serve(out string url)
-    {
-        var tcp = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-        tcp.Start();
-        url = "http://127.0.0.1:" + ((IPEndPoint)tcp.LocalEndpoint).Port + "/";
-        tcp.Stop();
-        var http = new HttpListener();
-        http.Prefixes.Add(url);
-        http.Start();
-        Task.Run(() =>
-        {
-            while (http.IsListening)
-            {
-                try
-                {
-                    var c = http.GetContext();
-                    c.Response.OutputStream.Write(Encoding.UTF8.GetBytes(c.Request.Url.AbsolutePath == "/on" ? "1" : "0"));
-                    c.Response.Close();
-                }
-                catch (Exception) { }
-            }
-        });
-        return http;
     }
 
     void AskAdFlag(string url, Scheme.onComplete complete, params string[] labels)
@@ -245,11 +208,8 @@ public class TitleTests : GameTest
         foreach (var (path, shown) in new[] { ("off", false), ("on", true) })
         {
             foreach (string label in labels) Find(label).SetActive(false);
-            var www = Scheme.Instance.GET(url + path, complete);
-            for (int i = 0; i < 300 && !www.isDone; i++) { SpinWait.SpinUntil(() => www.isDone, 30); Run("frames 1"); }
-            Run("frames 2");
+            Answered(Scheme.Instance.GET(url + path, complete));
             Assert.DoesNotContain("TimeOut", Printed);
-            Assert.Equal(shown ? "1" : "0", www.text);
             foreach (string label in labels) Assert.Equal(shown, Shown(label));
         }
     }

@@ -37,9 +37,8 @@ namespace Game.FSM {
 
             if (enemy.isHit)
             {
-                // The switch happens at once, but the movement and fire check below still run this
-                // frame.
                 SingletonBehaviour<FSMManager>.Instance.ChangeState(self, "enemy_die");
+                return;
             }
 
             Vector3 toward = new Vector3(

@@ -24,10 +24,10 @@ namespace Game.FSM {
 
             plane.LockCursor(pos);
 
-            // Both checks can pass in one frame. Roll then wins, because it runs last.
             if (plane.isHit)
             {
                 SingletonBehaviour<FSMManager>.Instance.ChangeState(self, "f16_die");
+                return;
             }
 
             if (plane.execRoll != PlaneBehaviour.OverInput.None)

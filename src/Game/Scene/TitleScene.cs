@@ -64,7 +64,7 @@ namespace Game.Scene
         }
 
         		/// <summary>
-        		/// Labels read the stored mute flags, where 1 means muted and a missing key counts
+        		/// Labels and volumes read the stored mute flags, where 1 means muted and a missing key counts
         		/// as 0, so a fresh install shows ON for both.
         		/// </summary>
         		public void Start() 
@@ -78,6 +78,8 @@ namespace Game.Scene
 			int muteOnS = UserData.Instance.GetInt( "data_mute_se", 0 );
 			string textS = string.Format( "SE  -  [{0}]", muteOnS == 1 ? "OFF" : "ON" );
 			labelSE.text = textS;
+			SingletonBehaviour<SoundManager>.Instance.volume.BGM = muteOnB == 1 ? 0f : 1f;
+			SingletonBehaviour<SoundManager>.Instance.volume.SE = muteOnS == 1 ? 0f : 1f;
 			
 			// BGM再生
 			SingletonBehaviour<SoundManager>.Instance.PlayBGM(0);
