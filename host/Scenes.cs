@@ -36,7 +36,6 @@ namespace Host
 			var g = Go("Main Camera", parent, 0, y, z);
 			g.tag = "MainCamera";
 			var c = g.AddComponent<Camera>();
-			c.fieldOfView = 60;
 			return c;
 		}
 
@@ -126,7 +125,6 @@ namespace Host
 				var root = UIRoot(out var c2);
 				root.AddComponent<NGUIObjectPool>();
 				var score = Label("Score", root, "0");
-				score.transform.localPosition = new Vector3(0, 500, 0);
 				var menu = Go("Menu", root);
 				var md = menu.AddComponent<UIGameMenuDialog>();
 				md.exitLabel = Label("MenuExitLabel", menu);

@@ -7,8 +7,8 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
     public enum Ease { Linear, InQuad, OutCubic, OutCirc }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
-    public enum LogBehaviour { Default, Verbose, ErrorsOnly }
+    public enum RotateMode { Fast }
+    public enum LogBehaviour { Default }
 
     public class Tweener
     {

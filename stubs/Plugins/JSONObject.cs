@@ -7,6 +7,6 @@ public class JSONObject
     JSONObject(JsonData d) { this.d = d; }
     public JSONObject(string json) : this(JsonMapper.ToObject(json)) { }
     public JSONObject GetField(string name) { return d != null && d.IsObject && d.ContainsKey(name) ? new JSONObject(d[name]) : null; }
-    // As the plug-in keeps it: the text between the quotes, its escapes not turned into characters.
+    // LitJson's re-encoding of the string, less the quotes (not the text as sent): \" \\ \n stay escaped, \/ becomes /, é and \u00e9 both become \u00E9.
     public string str { get { return d != null && d.IsString ? d.ToJson().Substring(1, d.ToJson().Length - 2) : null; } }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
         public Material material
         {
             get { if (shared == null || shared.owner != this) shared = new Material(shared) { owner = this }; return shared; }
-            set => shared = value;
         }
     }
 
@@ -46,20 +45,16 @@ namespace UnityEngine
         public int width, height;
     }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3 }
 
     public class Texture2D : Texture
     {
-        Color[] pixels = new Color[0];
-        public Texture2D() { }
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap)
         {
             this.width = width; this.height = height;
-            pixels = new Color[width * height];
         }
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true) { }
-        public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color; }
+        public void SetPixel(int x, int y, Color color) { }
         public void Apply() { }
     }
 
@@ -87,10 +82,8 @@ namespace UnityEngine
         public bool loop;
         bool playing;
         float vol = 1;
-        public bool isPlaying => playing;
         public float volume
         {
-            get => vol;
             set { if (playing && value != vol) Debug.Log($"AudioSource: {Name(clip)} at volume {value}"); vol = value; }
         }
         static string Name(AudioClip c) => c == null ? "null" : c.name;
@@ -111,7 +104,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text = "";
-        public TextAsset() { }
         public TextAsset(string text) { this.text = text; }
     }
 }

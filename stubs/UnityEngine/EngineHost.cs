@@ -33,7 +33,6 @@ namespace UnityEngine
             Time.timeScale = 1;
             Application.targetFrameRate = -1;
             Application.platform = RuntimePlatform.LinuxPlayer;
-            SetScreen(640, 1136);
             PlayerPrefs.Drop();
         }
 
@@ -87,7 +86,6 @@ namespace UnityEngine
         public static void SetTouches(params Touch[] touches) => Input.touches = touches ?? new Touch[0];
         public static void SetAxis(string name, float value) => Input.axes[name] = value;
         public static void SetPlatform(RuntimePlatform platform) => Application.platform = platform;
-        public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
 
         public static void Frame()
         {
@@ -159,7 +157,7 @@ namespace UnityEngine
         internal static void Enable(MonoBehaviour m)
         {
             if (m.on) Activate(m);
-            else if (m.onEnabled) { m.onEnabled = false; Send(m, "OnDisable"); }
+            else m.onEnabled = false;
         }
 
         // g's activeInHierarchy became on: messages to it and to its children that follow it.
@@ -171,7 +169,7 @@ namespace UnityEngine
                 if (on) Activate(c);
                 else if (c is MonoBehaviour m)
                 {
-                    if (m.onEnabled) { m.onEnabled = false; Send(m, "OnDisable"); }
+                    m.onEnabled = false;
                     Stop(m);
                 }
             }
@@ -192,7 +190,6 @@ namespace UnityEngine
             }
             if (o is MonoBehaviour m)
             {
-                if (messages && m.onEnabled) Send(m, "OnDisable");
                 if (messages && m.awoken) Send(m, "OnDestroy");
                 Stop(m);
             }
@@ -201,7 +198,7 @@ namespace UnityEngine
             (o as Component)?.go.comps.Remove((Component)o);
         }
 
-        // Calls the message on the most derived class that declares it; a message that returns IEnumerator runs as a coroutine.
+        // Calls the message on the most derived class that declares it.
         internal static bool Send(MonoBehaviour m, string name, object arg = null)
         {
             var key = (m.GetType(), name, arg != null);
@@ -209,7 +206,7 @@ namespace UnityEngine
             if (mi == null) return false;
             try
             {
-                if (mi.Invoke(m, mi.GetParameters().Length == 0 ? null : new[] { arg }) is IEnumerator e) m.StartCoroutine(e);
+                mi.Invoke(m, mi.GetParameters().Length == 0 ? null : new[] { arg });
             }
             catch (Exception x) { Debug.LogError((x as TargetInvocationException)?.InnerException ?? x); }
             return true;
@@ -267,8 +264,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; internal set; } = 640;
-        public static int height { get; internal set; } = 1136;
+        public static int width { get; } = 640;
+        public static int height { get; } = 1136;
     }
 
     // What the host registered with EngineHost.RegisterAsset.

@@ -13,7 +13,6 @@ namespace UnityEngine
         internal readonly List<Component> comps = new List<Component>();
         internal bool self = true, keep, asset, held;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -79,15 +78,10 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go.transform;
         public override string name { get => go.name; set => go.name = value; }
-        public string tag { get => go.tag; set => go.tag = value; }
         public Renderer renderer => go.renderer;
         public bool active { get => go.active; set => go.active = value; }
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
-        public void SendMessage(string method) => go.SendMessage(method);
-        public void SendMessage(string method, object value) => go.SendMessage(method, value);
-        public void SendMessage(string method, object value, SendMessageOptions options) => go.SendMessage(method, value, options);
     }
 
     public class Behaviour : Component

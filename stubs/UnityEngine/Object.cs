@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: Object (destroyed objects compare == null), Instantiate, Destroy, the Find calls and the inspector attributes.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -20,7 +19,6 @@ namespace UnityEngine
         public int GetInstanceID() => id;
         public override int GetHashCode() => id;
         public override bool Equals(object o) => o is Object x ? this == x : o == null && destroyed;
-        public override string ToString() => name + " (" + GetType().FullName + ")";
         static bool Alive(Object o) => o is not null && !o.destroyed;
         public static bool operator ==(Object a, Object b) => Alive(a) ? ReferenceEquals(a, b) : !Alive(b);
         public static bool operator !=(Object a, Object b) => !(a == b);
@@ -49,12 +47,6 @@ namespace UnityEngine
         static Object Clone(Object original, bool placed, Vector3 position, Quaternion rotation)
         {
             var g = original as GameObject ?? (original as Component)?.gameObject;
-            if (g is null)
-            {
-                var o = (Object)original.MemberwiseClone();
-                o.id = ++lastId;
-                return o;
-            }
             var map = new Dictionary<Object, Object>();
             EngineHost.Build(() =>
             {
@@ -97,27 +89,12 @@ namespace UnityEngine
             if (from is Behaviour b) ((Behaviour)to).on = b.on;
         }
 
-        static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
+        static bool Serialized(Type t) => t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t);
 
-        static bool Serialized(Type t) => t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t.IsArray || IsList(t)
-            || !t.IsGenericType && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false);
-
-        // References into the copied tree point at the copies; arrays and lists are copied.
+        // References into the copied tree point at the copies.
         static object Remap(object v, Dictionary<Object, Object> map)
         {
             if (v is Object o) return map.TryGetValue(o, out var c) ? c : o;
-            if (v is Array a)
-            {
-                a = (Array)a.Clone();
-                for (int i = 0; i < a.Length; i++) a.SetValue(Remap(a.GetValue(i), map), i);
-                return a;
-            }
-            if (v is IList l && IsList(v.GetType()))
-            {
-                var n = (IList)Activator.CreateInstance(v.GetType());
-                foreach (var x in l) n.Add(Remap(x, map));
-                return n;
-            }
             return v;
         }
     }

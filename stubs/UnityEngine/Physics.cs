@@ -5,15 +5,14 @@ namespace UnityEngine
 {
     public class Collider : Component
     {
-        public bool isTrigger, enabled = true;
-        internal bool Live => this != null && enabled && gameObject.activeInHierarchy;
+        public bool isTrigger;
+        internal bool Live => this != null && gameObject.activeInHierarchy;
     }
 
     public class SphereCollider : Collider
     {
-        public Vector3 center;
         public float radius = 0.5f;
-        internal Vector3 WorldCenter => transform.TransformPoint(center);
+        internal Vector3 WorldCenter => transform.position;
         internal float WorldRadius
         {
             get { var s = transform.lossyScale; return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))); }
@@ -65,13 +64,12 @@ namespace UnityEngine
 
     public class Collider2D : Component
     {
-        public bool enabled = true;
     }
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 offset, size = new Vector2(1, 1);
-        internal Rect Box { get { Vector2 c = (Vector2)transform.position + offset; return new Rect(c.x - size.x / 2, c.y - size.y / 2, size.x, size.y); } }
+        public Vector2 size = new Vector2(1, 1);
+        internal Rect Box { get { Vector2 c = transform.position; return new Rect(c.x - size.x / 2, c.y - size.y / 2, size.x, size.y); } }
     }
 
     public struct RaycastHit2D
@@ -83,7 +81,7 @@ namespace UnityEngine
     {
         static IEnumerable<BoxCollider2D> Boxes()
         {
-            foreach (var c in Object.FindObjectsOfType<BoxCollider2D>()) if (c.enabled && c.gameObject.activeInHierarchy) yield return c;
+            foreach (var c in Object.FindObjectsOfType<BoxCollider2D>()) if (c.gameObject.activeInHierarchy) yield return c;
         }
 
         public static Collider2D OverlapPoint(Vector2 point)
@@ -92,29 +90,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
-        {
-            var hit = new RaycastHit2D { collider = OverlapPoint(origin) };
-            if (hit.collider != null) return hit;
-            float best = float.MaxValue;
-            foreach (var c in Boxes())
-            {
-                // slab test of the ray against the box
-                Rect b = c.Box;
-                float t0 = 0, t1 = float.MaxValue;
-                if (!Slab(origin.x, direction.x, b.xMin, b.xMax, ref t0, ref t1) || !Slab(origin.y, direction.y, b.yMin, b.yMax, ref t0, ref t1)) continue;
-                if (t0 < best) { best = t0; hit.collider = c; }
-            }
-            return hit;
-        }
-
-        static bool Slab(float o, float d, float min, float max, ref float t0, ref float t1)
-        {
-            if (Mathf.Abs(d) < 1e-12f) return o >= min && o <= max;
-            float a = (min - o) / d, b = (max - o) / d;
-            if (a > b) (a, b) = (b, a);
-            t0 = Mathf.Max(t0, a); t1 = Mathf.Min(t1, b);
-            return t0 <= t1;
-        }
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => new RaycastHit2D { collider = OverlapPoint(origin) };
     }
 }

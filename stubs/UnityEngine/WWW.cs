@@ -16,7 +16,6 @@ namespace UnityEngine
     {
         static readonly HttpClient http = new HttpClient();
         readonly Task task;
-        public string url { get; }
         public string text { get; private set; } = "";
         public string error { get; private set; }
         public bool isDone => task.IsCompleted;
@@ -24,7 +23,6 @@ namespace UnityEngine
         public WWW(string url) : this(url, null) { }
         public WWW(string url, WWWForm form)
         {
-            this.url = url;
             task = Task.Run(async () =>
             {
                 try
