@@ -191,9 +191,9 @@ public class CameraBehaviour : SingletonBehaviour<CameraBehaviour> {
 	public void PushTargetObject(SpriteBehaviour sprite, float scale = -1) {
 		this.targetObject = sprite;
 		if (sprite != null) {
-			// Only the start point is set here; _move re-reads the object's position every frame
-			// while it is followed.
-			this.SetTargetPosition(sprite.GetPosition(), scale);
+			// Only the start point is pushed here; _move re-reads the object's position every frame
+			// while it is followed, and PopTargetPosition ends the follow.
+			this.PushTargetPosition(sprite.GetPosition(), scale);
 		}
 	}
 	public void PopTargetPosition() {

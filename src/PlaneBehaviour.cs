@@ -88,7 +88,7 @@ public class PlaneBehaviour : GameBehaviour
 
 	/// <summary>
 	/// One lock on one enemy. It goes Locking, then Launch once Timer runs out, and is dropped when
-	/// its target is hit or comes within z 20.
+	/// its target is hit, gone or comes within z 20.
 	/// </summary>
 	public class LockOnCursor
 	{
@@ -336,7 +336,7 @@ public class PlaneBehaviour : GameBehaviour
 			LockOnCursor lockOnCursor = this.lockList[i];
 			if (lockOnCursor.state == PlaneBehaviour.LockOnCursor.State.Launch)
 			{
-				if (lockOnCursor.target.isHit)
+				if (lockOnCursor.target.isHit || !lockOnCursor.target.active || lockOnCursor.target.GetPosition().z <= 20f)
 				{
 					this.lockList.Remove(lockOnCursor);
 					SingletonBehaviour<NGUIObjectPool>.Instance.ReleaseGameObject(lockOnCursor.cursor);
@@ -359,7 +359,7 @@ public class PlaneBehaviour : GameBehaviour
 				if (lockOnCursor2.state == PlaneBehaviour.LockOnCursor.State.Locking && lockOnCursor2.Timer <= 0f)
 				{
 					MissileBehaviour missileBehaviour = MissileBehaviour.CreateMissile(null, "Prefabs/Objects/MissileSelf", base.transform.position, "self_missile_init", uniqIdAccum++);
-					missileBehaviour.SetPosition(new Vector3(0f, 0.1f, 0f));
+					missileBehaviour.SetPosition(base.transform.position + new Vector3(0f, 0.1f, 0f));
 					missileBehaviour.SetTarget(lockOnCursor2.target);
 					missileBehaviour.parentObject = base.transform.gameObject;
 					lockOnCursor2.state = PlaneBehaviour.LockOnCursor.State.Launch;

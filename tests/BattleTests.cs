@@ -216,7 +216,7 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void LockBandIsJustRightOfTheCursor()
+    public void LockBandIsJustRightOfTheCursor_AndMissilesDropFromTheJet()
     {
         Battle();
         // At z 149 the cursor (viewport x 0.5) sees world x 1 as 0.01 of viewport x.
@@ -226,6 +226,13 @@ public class BattleTests : GameTest
         Run("frames 1");
         Assert.Equal(0.5f, Jet.camera2d.WorldToViewportPoint(Jet.lockObject.transform.position).x, 4);
         Assert.Equal(inside, Jet.lockList.Single().target);
+        Run("touch 420 284", "frames 40");   // steered right: the jet and the cursor move
+        var far = Enemy(34, 150);
+        MissileBehaviour Missile() => Om.Missiles.SingleOrDefault(m => m.targetBehaviour == far);
+        for (int i = 0; i < 30 && Missile() == null; i++) Run("frames 1");
+        Assert.Equal(Jet.transform.position.x, Missile().transform.position.x, 3);   // launched at the jet
+        for (int i = 0; i < 30 && Missile().State.StateName != "self_missile_move"; i++) Run("frames 1");
+        Assert.InRange(Vector3.Distance(Jet.transform.position, Missile().transform.position), 0.04f, 0.06f);
     }
 
     [Fact]
@@ -235,12 +242,12 @@ public class BattleTests : GameTest
         var target = Enemy(0, 150);
         for (int i = 0; i < 30 && Om.Missiles.Count == 0; i++) Run("frames 1");
         target.RequestState = "request_die";   // gone while its missile is on the way
-        Enemy(0, 25);   // in the band; it fires at once and comes on at 42/s
+        var near = Enemy(0, 25);   // in the band; it fires at once and comes on at 42/s
         Run("frames 1");
-        Assert.Equal(2, Jet.lockList.Count);
-        var cursor = Jet.lockList[1].cursor;
+        Assert.Equal(near, Jet.lockList.Single().target);   // the gone target's cursor is released
+        var cursor = Jet.lockList[0].cursor;
         Run("frames 6");
-        Assert.Single(Jet.lockList);
+        Assert.Empty(Jet.lockList);
         Assert.False(cursor.activeSelf);
         Assert.DoesNotContain(Om.Missiles, m => m.State.StateName.StartsWith("self"));
         Assert.Equal(0, Om.Score);

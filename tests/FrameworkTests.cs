@@ -55,12 +55,17 @@ public class FrameworkTests : GameTest
 		Assert.Equal(0.8f, GUI.color.a, 2); // falling
 		Frames(25);
 		Assert.False(sm.IsFading());
+		sm.FadeIn(0.5f);
+		Frames(6);
+		sm.Load("A"); // during a fade-in: a fade-out, then the load
+		Frames(32);
+		Assert.Equal("A", EngineHost.SceneName);
 		// After a plain fade-out the screen stays dark and a Load switches at once.
 		sm.FadeOut(0.25f);
 		Frames(20);
-		sm.Load("A");
+		sm.Load("B");
 		Frames(1);
-		Assert.Equal("A", EngineHost.SceneName);
+		Assert.Equal("B", EngineHost.SceneName);
 	}
 
 	[Fact]
@@ -106,6 +111,12 @@ public class FrameworkTests : GameTest
 		m.SetPosition(1, 2, 3);
 		m.SetPositionX(5);
 		Near(new Vector3(5, 2, 3), pooled.transform.localPosition);
+		var fm = free.AddComponent<ModelBehaviour>();
+		fm.SetPosition(1, 2, 3);
+		fm.SetPositionY(5); // under a parent off the origin the other axes stay local
+		Near(new Vector3(1, 5, 3), free.transform.localPosition);
+		free.AddComponent<NGUIBehaviour>().SetPositionZ(7);
+		Near(new Vector3(1, 5, 7), free.transform.localPosition);
 		m.SetActive(false); // with a renderer only the drawing stops
 		Assert.False(pooled.renderer.enabled);
 		Assert.True(pooled.activeSelf);
@@ -197,23 +208,24 @@ public class FrameworkTests : GameTest
 		Mouse(true, 100, 200);
 		Assert.Equal(InputManager.TouchPhase.Began, InputManager.GetTouchPhase());
 		Assert.Equal(new Vector2(100, 200), InputManager.GetTouchPosition());
-		Mouse(true, 140, 200);
+		Mouse(true, 101, 200);
 		Assert.Equal(InputManager.TouchPhase.Moved, InputManager.GetTouchPhase());
-		Assert.Equal(1f, InputManager.GetTouchDeltaPosition().x, 3);
-		Mouse(false, 140, 200);
+		Assert.Equal(0.025f, InputManager.GetTouchDeltaPosition().x, 4);
+		Mouse(false, 101, 200);
 		Assert.Equal(InputManager.TouchPhase.Ended, InputManager.GetTouchPhase());
 		Assert.Equal(InputManager.SINGLE_CLICK, im.clickPhase);
 		Frames(1);
 		Assert.Equal(0, InputManager.GetTouchCount());
 		Assert.Equal(InputManager.CLICK_NONE, im.clickPhase);
 		Mouse(true, 0, 0);
-		Mouse(true, 300, 0); // a move of 5 units is no tap
-		Mouse(false, 300, 0);
+		Mouse(true, 2, 0); // a move of 2 pixels, 0.05 units, is no tap
+		Mouse(false, 2, 0);
 		Assert.Equal(InputManager.CLICK_NONE, im.clickPhase);
 		EngineHost.SetAxis("Mouse ScrollWheel", 10);
 		Frames(1);
 		Assert.Equal(InputManager.PINCH_IN, im.pinchPhase);
 		Assert.Equal(105f, im.pinchDistance);
+		Assert.Equal(-5f, im.pinchDeltaDistance); // negative, as for two fingers spreading
 		EngineHost.SetAxis("Mouse ScrollWheel", -4);
 		Frames(1);
 		Assert.Equal(InputManager.PINCH_OUT, im.pinchPhase);
@@ -290,6 +302,9 @@ public class FrameworkTests : GameTest
 		Assert.False(cb.IsCulling(g));
 		g.SetPosition(0, 11, 0);
 		Assert.True(cb.IsCulling(g));
+		cb.PopTargetPosition(); // the follow ends
+		Frames(200);
+		Near(new Vector3(6, 9.5f, 0), cb.GetPosition());
 	}
 
 	[Fact]
@@ -318,9 +333,13 @@ public class FrameworkTests : GameTest
 		var animator = a.GetComponent<Animator>();
 		a.SetSpeed(2);
 		a.AnimationPause(true);
+		a.AnimationPause(true);
 		Assert.Equal(0f, animator.speed);
 		a.AnimationPause(false);
 		Assert.Equal(2f, animator.speed);
+		var still = new GameObject("still").AddComponent<AnimationBehaviour>(); // no Animator
+		still.SetAnimation("run");
+		still.SetAnimation("walk");
 		a.SetColor(Color.black);
 		Assert.Equal(Color.black, body.color);
 		a.SetActive(false);
@@ -420,7 +439,7 @@ public class FrameworkTests : GameTest
 		Assert.Null(got);
 		Frames(10);
 		Assert.False(got.isDone);
-		Assert.Contains("TimeOut", Printed);
+		Assert.Contains("TimeOut\nWWW Error: \n", Printed); // no answer is no success
 	}
 
 	[Fact]
@@ -447,7 +466,10 @@ public class FrameworkTests : GameTest
 		Frames(1);
 		float k = 568 / (10 * Mathf.Tan(30 * Mathf.Deg2Rad)); // UIRoot units a world unit at 10
 		Near(new Vector3(k, 2 * k, 0), a.transform.localPosition);
-		target.transform.position = new Vector3(-1, 0, 0);
+		var holder = new GameObject("holder");
+		holder.transform.position = new Vector3(3, 0, 0);
+		target.transform.parent = holder.transform;
+		target.transform.position = new Vector3(-1, 0, 0); // local x -4 under the holder
 		Frames(1);
 		Near(new Vector3(-k, 0, 0), a.transform.localPosition);
 	}

@@ -73,9 +73,10 @@ public class AnimationBehaviour : SpriteBehaviour
 	{
 		if(!_animator){ return; }
 
-		// SetSpeed also stores 0, so the speed read beforehand is put back for the resume.
+		// SetSpeed also stores 0, so the stored speed read beforehand is put back for the resume;
+		// a second pause keeps it.
 		if(sw == true){
-			float sp = _animator.speed;
+			float sp = _speed;
 			SetSpeed(0f);
 			_speed = sp;
 		}
@@ -101,7 +102,7 @@ public class AnimationBehaviour : SpriteBehaviour
 			}
 		}
 
-		if(_currentAnimation != string.Empty){
+		if(_currentAnimation != string.Empty && _animator){
 			_animator.ResetTrigger(_currentAnimation);
 		}
 		_currentAnimation = animation;

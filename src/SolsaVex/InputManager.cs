@@ -185,13 +185,12 @@ namespace SolsaVex
 
 		public void Update()
 		{
-			// Tap: Began arms it, a move of MOVE_MIN_LIMIT or more disarms it, and an armed Ended
-			// sets SINGLE_CLICK. Deltas are in units, so on touch that limit is 500 pixels in one
-			// frame.
+			// Tap: Began arms it, a move of MOVE_MIN_LIMIT pixels or more disarms it, and an armed
+			// Ended sets SINGLE_CLICK. Deltas are in units, so the limit is scaled to match.
 			if(GetTouchCount() == 1){
 				if(GetTouchPhase() == TouchPhase.Moved){
 					Vector2 delta = GetTouchDeltaPosition();
-					if(MOVE_MIN_LIMIT <= delta.magnitude){
+					if(MOVE_MIN_LIMIT * PIXCEL_TO_UNITS <= delta.magnitude){
 						click_state = 0;
 						clickPhase = CLICK_NONE;
 					}
@@ -256,7 +255,7 @@ namespace SolsaVex
 				// ピンチ開始
 				float wheel = Input.GetAxis( "Mouse ScrollWheel" );
 				// The scroll wheel emulates a pinch starting from a distance of 100, at half the
-				// wheel value; scrolling up gives PINCH_IN.
+				// wheel value; scrolling up gives PINCH_IN and, as for touches, a negative delta.
 				if (wheel != 0) {
 					if (pinchPhase == PINCH_NONE) {
 						pinchDistance = 100;
@@ -268,7 +267,7 @@ namespace SolsaVex
 					if (wheel != 0) {
 						wheel *= 0.5f;
 						pinchDistance += wheel;
-						pinchDeltaDistance = wheel;
+						pinchDeltaDistance = -wheel;
 						if (wheel < 0) {
 							pinchPhase = PINCH_OUT;
 						} else {

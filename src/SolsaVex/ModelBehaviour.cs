@@ -113,21 +113,21 @@ namespace SolsaVex {
 		 * PositionXをセット
 		 */
 		public virtual void SetPositionX(float x) {
-			SetPosition(x, CacheTransform.position.y, CacheTransform.position.z);
+			SetPosition(x, CacheTransform.localPosition.y, CacheTransform.localPosition.z);
 		}
 
 		/**
 		 * ポジションY
 		 */
 		public virtual void SetPositionY(float y) {
-			SetPosition(CacheTransform.position.x, y, CacheTransform.position.z);
+			SetPosition(CacheTransform.localPosition.x, y, CacheTransform.localPosition.z);
 		}
 
 		/**
 		 * ポジションZ
 		 */
 		public virtual void SetPositionZ(float z) {
-			SetPosition(CacheTransform.position.x, CacheTransform.position.y, z);
+			SetPosition(CacheTransform.localPosition.x, CacheTransform.localPosition.y, z);
 		}
 
 		/**

@@ -61,7 +61,7 @@ namespace SolsaVex {
 
 			// Main camera to screen, UI camera back to world, then into UIRoot local space; z is
 			// zeroed to keep the widget on the UI plane.
-			Vector3 world_pos  = camera.WorldToScreenPoint(parentTransform.localPosition);
+			Vector3 world_pos  = camera.WorldToScreenPoint(parentTransform.position);
 			Vector3 screen_pos = nguiCamera.ScreenToWorldPoint(world_pos);
 			Vector3 pos        = root.transform.InverseTransformPoint(screen_pos);
 			           transform.localPosition = new Vector3(pos.x, pos.y, 0);

@@ -131,8 +131,10 @@ namespace SolsaVex {
 
 		public Sprite GetSprite(string file_path, string sprite_name) {
 			Sprite[] sprites = GetAll<Sprite>(file_path);
-            if(sprites == null)
+            if(sprites == null) {
     			Debug.Assert(sprites != null, "SpriteSheet [" + file_path + "] Not Found");
+                return null;
+            }
 			// Null when no sprite in the sheet has that name.
 			return Array.Find(sprites, sprite => sprite.name.Equals(sprite_name));
 		}

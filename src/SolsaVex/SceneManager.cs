@@ -76,9 +76,10 @@ namespace SolsaVex {
                 // step leaves FADE_OUT once the fade-out has ended; a Load mid-fade-out falls
                 // through to the last branch and loads when the fade ends.
                 _loadScene();
-            // もし、フェードアウトを行っていなくて、遷移中じゃない場合はフェードアウトをスタートさせる
-            }else if(IsFading() == false){
-                // The scene then loads from _fadeOut once the fade ends.
+            // もし、フェードアウトを行っていなくて、遷移中じゃないかフェードイン中の場合はフェードアウトをスタートさせる
+            }else if(IsFading() == false || step == STEP.FADE_IN){
+                // A fade-in still running gives way to the fade-out. The scene then loads from
+                // _fadeOut once the fade ends.
                 FadeOut(fade_time, transitionName);
             // フェードアウト中に呼ばれたらシーンロードはされないが、シーン名がUpdateされて最後にロードされる
             }else{

@@ -42,7 +42,7 @@ namespace SolsaVex {
 
         private IEnumerator WaitForRequest(WWW www, onComplete callback) {
             yield return StartCoroutine(ResponceCheckForTimeOutWWW(www, TIME_OUT));
-            if(www.error == null) {
+            if(www.isDone && www.error == null) {
                 Debug.Log("WWW Success: " + www.text);
             }else{
                 Debug.Log("WWW Error: " + www.error);

@@ -20,8 +20,9 @@ namespace Game.FSM {
 
             // 分割計算をした解答を求める。
             Vector3 target = new Vector3(0,-0.05f,0);
-            // The 0.05 downward offset is rotated by the bank so the drop follows the wing tilt.
-            target = q1 * target;
+            // The 0.05 downward offset from the jet is rotated by the bank so the drop follows the
+            // wing tilt.
+            target = missile.parentObject.transform.position + q1 * target;
 
             // モード毎ウェイトの変更
             float interval = missile.count*0.1f;

@@ -6,7 +6,7 @@ namespace SolsaVex.SceneTransitions {
 
         private Texture2D colorTexture;  // 色付き画面をつくるテクスチャ。
         private float fadeAlpha;  // 画面の透明度。
-        private bool once;  // OnPostRenderで最初のピクセルを塗りつぶした時にtrueに切り替えて再実行が走らないようにする用。
+        private bool once;  // OnPostRenderでピクセルを白く塗りつぶした時にtrueに切り替えて再実行が走らないようにする用。
 
         void Awake() {
             colorTexture = new Texture2D(32, 32, TextureFormat.RGB24, false);
@@ -22,12 +22,13 @@ namespace SolsaVex.SceneTransitions {
 
             once = true;
             colorTexture.ReadPixels(new Rect(0, 0, 32, 32), 0, 0, false);
-            colorTexture.SetPixel(0, 0, Color.white);
+            for(int i = 0; i < 32 * 32; i++)
+                colorTexture.SetPixel(i % 32, i / 32, Color.white);
             colorTexture.Apply();
         }
 
         /// <summary>
-        /// The 32x32 texture is stretched over the whole screen and tinted by FadeColor, with
+        /// The white 32x32 texture is stretched over the whole screen and tinted by FadeColor, with
         /// fadeAlpha as opacity.
         /// </summary>
         void OnGUI () {
