@@ -26,9 +26,9 @@ namespace SolsaVex {
         5, 10, 20, 30, 40, 50, 100
         };
         public static void Resume() {
-            int num = UserData.Instance.GetInt(HIDE_KEY, 0);
+            int hide = UserData.Instance.GetInt(HIDE_KEY, 0);
             // Set once the player accepts; from then on resumes are not even counted.
-            if(num != 0) {
+            if(hide != 0) {
                 return;
             } 
             int resume_num = UserData.Instance.GetInt(SAVE_KEY, 0) + 1;

@@ -11,8 +11,7 @@ namespace Game.Scene
 
 		protected virtual void Start()
 		{
-			bool flag = this.cameraObject == null;
-			if (flag)
+			if (this.cameraObject == null)
 			{
 				this.cameraObject = Camera.main;
 			}

@@ -8,22 +8,20 @@ namespace Game.Scene
 		{
 			Application.targetFrameRate = 60;
 			// The first_boot flag is written once and is not otherwise read here.
-			bool flag = Data.UserData.Instance.GetInt("first_boot", 0) == 0;
-			if (flag)
+			if (Data.UserData.Instance.GetInt("first_boot", 0) == 0)
 			{
 				Data.UserData.Instance.SetInt("first_boot", 1);
 			}
-			string @string = Data.UserData.Instance.GetString("UserName");
+			string userName = Data.UserData.Instance.GetString("UserName");
 			// A missing name becomes "Pilot", so Lobi signup always gets a non-empty base name.
-			bool flag2 = @string == string.Empty;
-			if (flag2)
+			if (userName == string.Empty)
 			{
-				@string = "Pilot";
+				userName = "Pilot";
 			}
-			Debug.Log("Lobi Signup : " + @string);
+			Debug.Log("Lobi Signup : " + userName);
 			// Lobi answers by sending a message to the object named "BootScene" and calling
 			// SignupCallback, so the GameObject name and the method name must match.
-			Kayac.Lobi.SDK.LobiCoreAPIBridge.SignupWithBaseName("BootScene", "SignupCallback", @string);
+			Kayac.Lobi.SDK.LobiCoreAPIBridge.SignupWithBaseName("BootScene", "SignupCallback", userName);
 			IMobileSdkAdsUnityPlugin.registerFullScreen("PUBLISHER_ID", "MEDIA_ID", "FULLSCREEN_SPOT_ID");
 			IMobileSdkAdsUnityPlugin.start("FULLSCREEN_SPOT_ID");
 			IMobileSdkAdsUnityPlugin.registerInline("PUBLISHER_ID", "MEDIA_ID", "INLINE_SPOT_ID_1");

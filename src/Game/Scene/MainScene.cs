@@ -118,20 +118,19 @@ namespace Game.Scene
 		{
 			Debug.Log("ClickOtherGames");
 			Debug.Log("Define USE_AD_GAMEFEAT");
-			AndroidJavaObject androidJavaObject = new AndroidJavaObject("jp.basicinc.gamefeat.android.sdk.controller.GameFeatAppController", new object[0]);
-			AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject @static = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-			androidJavaObject.Call("show", new object[]
+			AndroidJavaObject gameFeatAppController = new AndroidJavaObject("jp.basicinc.gamefeat.android.sdk.controller.GameFeatAppController", new object[0]);
+			AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+			AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+			gameFeatAppController.Call("show", new object[]
 			{
-				@static
+				currentActivity
 			});
 		}
 
 		public void ClickPause()
 		{
 			// Ignored while either menu is already open, so pause is not applied twice.
-			bool flag = this.menu.active || this.exitMenu.active;
-			if (!flag)
+			if (!(this.menu.active || this.exitMenu.active))
 			{
 				this.menu.SetActive(true);
 				SingletonBehaviour<ObjectManager>.Instance.Pause = true;
@@ -143,8 +142,7 @@ namespace Game.Scene
 		{
 			// Only acts when the pause menu is open. Unpausing and resuming Kamcord must be paired
 			// with ClickPause.
-			bool flag = !this.menu.active;
-			if (!flag)
+			if (this.menu.active)
 			{
 				this.menu.SetActive(false);
 				SingletonBehaviour<ObjectManager>.Instance.Pause = false;

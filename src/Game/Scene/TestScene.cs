@@ -49,14 +49,13 @@ namespace Game.Scene
 
 		public float PlayAdjust(ref Vector2 touchPosition, Vector2 default_position, float play_length)
 		{
-			float num = Vector2.Distance(default_position, touchPosition);
-			bool flag = num < play_length;
-			if (flag)
+			float length = Vector2.Distance(default_position, touchPosition);
+			if (length < play_length)
 			{
-				num = 0f;
+				length = 0f;
 				touchPosition = default_position;
 			}
-			return num;
+			return length;
 		}
 
 		public void Update()
@@ -68,9 +67,9 @@ namespace Game.Scene
 			// The touch is mapped through a 0.5×0.5 rect whose x range is centred on zero and
 			// whose y range runs from -0.5 to 0.
 			this.TouchPoint(ref touchPosition, new Rect(-0.25f, -0.5f, 0.5f, 0.5f));
-			// With a play length of 0 nothing is snapped, so num is simply the distance from last
+			// With a play length of 0 nothing is snapped, so length is simply the distance from last
 			// frame's touch.
-			float num = this.PlayAdjust(ref touchPosition, this.touchPosition, 0f);
+			float length = this.PlayAdjust(ref touchPosition, this.touchPosition, 0f);
 			this.label.text = string.Concat(new string[]
 			{
 				"(",
@@ -78,7 +77,7 @@ namespace Game.Scene
 				",",
 				touchPosition.y.ToString("0.00"),
 				") = length(",
-				num.ToString("0.000"),
+				length.ToString("0.000"),
 				")"
 			});
 			this.obj_x.transform.localPosition = new Vector3(touchPosition.x * 0.6f, 0f, 0f);
@@ -88,8 +87,7 @@ namespace Game.Scene
 			this.obj_rot_z.transform.localEulerAngles = new Vector3(0f, 0f, 80f * touchPosition.x);
 			// Small jumps set the camera roll instantly. A jump of 100 or more tweens it over 0.5
 			// s after killing every running tween.
-			bool flag2 = num < 100f;
-			if (flag2)
+			if (length < 100f)
 			{
 				float z = touchPosition.x * 60f;
 				float x = touchPosition.y * 15f;
@@ -99,9 +97,9 @@ namespace Game.Scene
 			else
 			{
 				DOTween.KillAll(false);
-				float z2 = touchPosition.x * 60f;
-				float x2 = touchPosition.y * 15f;
-				this.obj_camera_rot.transform.DOLocalRotate(new Vector3(x2, 0f, z2), 0.5f, RotateMode.Fast);
+				float z = touchPosition.x * 60f;
+				float x = touchPosition.y * 15f;
+				this.obj_camera_rot.transform.DOLocalRotate(new Vector3(x, 0f, z), 0.5f, RotateMode.Fast);
 				this.touchPosition = new Vector2(touchPosition.x, touchPosition.y);
 			}
 			Debug.Log(string.Concat(new object[]
