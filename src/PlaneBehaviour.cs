@@ -131,13 +131,13 @@ public class PlaneBehaviour : GameBehaviour
 	/// </summary>
 	public float PlayAdjust(ref Vector2 touchPosition, Vector2 default_position, float play_length)
 	{
-		float num = Vector2.Distance(default_position, touchPosition);
-		if (num < play_length)
+		float length = Vector2.Distance(default_position, touchPosition);
+		if (length < play_length)
 		{
-			num = 0f;
+			length = 0f;
 			touchPosition = default_position;
 		}
-		return num;
+		return length;
 	}
 
 	/// <summary>
@@ -249,11 +249,11 @@ public class PlaneBehaviour : GameBehaviour
 	public Vector3 TweenAdjust(Vector2 touch_position, float touch_length)
 	{
 		Vector3 localPosition = this.touchPositionObject.transform.localPosition;
-		float num = Vector2.Distance(localPosition, touch_position);
+		float distance = Vector2.Distance(localPosition, touch_position);
 		switch (this.touchState)
 		{
 		case PlaneBehaviour.TouchState.Idle:
-			this.directOrTween(touch_position, num);
+			this.directOrTween(touch_position, distance);
 			break;
 		case PlaneBehaviour.TouchState.Direct:
 			// On release the target tweens back to centre, so the plane levels out rather than
@@ -265,7 +265,7 @@ public class PlaneBehaviour : GameBehaviour
 			}
 			else
 			{
-				this.directOrTween(touch_position, num);
+				this.directOrTween(touch_position, distance);
 			}
 			break;
 		case PlaneBehaviour.TouchState.Tween:
@@ -276,7 +276,7 @@ public class PlaneBehaviour : GameBehaviour
 			}
 			else if (0.001f < touch_length)
 			{
-				this.directOrTween(touch_position, num);
+				this.directOrTween(touch_position, distance);
 			}
 			break;
 		case PlaneBehaviour.TouchState.Roll:
@@ -296,9 +296,8 @@ public class PlaneBehaviour : GameBehaviour
 	/// </summary>
 	public void UpdatePosition(Vector3 position)
 	{
-		float num = position.x - this.obj_x.transform.localPosition.x;
-		float num2 = num * 0.25f;
-		this.obj_x.transform.localPosition = new Vector3(this.obj_x.transform.localPosition.x + num2, 0f, 0f);
+		float gap = position.x - this.obj_x.transform.localPosition.x;
+		this.obj_x.transform.localPosition = new Vector3(this.obj_x.transform.localPosition.x + gap * 0.25f, 0f, 0f);
 		// Yaw follows the gap still left after this frame's step, so the nose points where the
 		// plane is still heading and flattens out as it arrives.
 		Vector3 forward = new Vector3(position.x - this.obj_x.transform.localPosition.x, 0f, 1f);
@@ -328,7 +327,7 @@ public class PlaneBehaviour : GameBehaviour
 		// with the horizon. The result is scaled by 640 into NGUI units.
 		Vector3 lockCursorPosition = this.getLockCursorPosition(position.x * 0.5f, -this.obj_camera_rot.transform.eulerAngles.z);
 		this.lockObject.transform.localPosition = new Vector3(lockCursorPosition.x * 640f, lockCursorPosition.y * 640f, 0f);
-		Vector3 viewportPoint = this.camera2d.WorldToViewportPoint(this.lockObject.transform.position);
+		Vector3 cursorViewportPoint = this.camera2d.WorldToViewportPoint(this.lockObject.transform.position);
 		this.lockObject.transform.localEulerAngles = new Vector3(0f, 0f, this.obj_camera_rot.transform.eulerAngles.z - this.obj_rot_z.transform.eulerAngles.z);
 		// Walks backwards because items are removed during the loop.
 		for (int i = this.lockList.Count - 1; 0 <= i; i--)
@@ -353,16 +352,16 @@ public class PlaneBehaviour : GameBehaviour
 		int uniqIdAccum = 0;
 		if (0 < this.lockList.Count)
 		{
-			foreach (LockOnCursor lockOnCursor2 in this.lockList)
+			foreach (LockOnCursor lockOnCursor in this.lockList)
 			{
-				lockOnCursor2.Timer -= Time.deltaTime;
-				if (lockOnCursor2.state == PlaneBehaviour.LockOnCursor.State.Locking && lockOnCursor2.Timer <= 0f)
+				lockOnCursor.Timer -= Time.deltaTime;
+				if (lockOnCursor.state == PlaneBehaviour.LockOnCursor.State.Locking && lockOnCursor.Timer <= 0f)
 				{
 					MissileBehaviour missileBehaviour = MissileBehaviour.CreateMissile(null, "Prefabs/Objects/MissileSelf", base.transform.position, "self_missile_init", uniqIdAccum++);
 					missileBehaviour.SetPosition(base.transform.position + new Vector3(0f, 0.1f, 0f));
-					missileBehaviour.SetTarget(lockOnCursor2.target);
+					missileBehaviour.SetTarget(lockOnCursor.target);
 					missileBehaviour.parentObject = base.transform.gameObject;
-					lockOnCursor2.state = PlaneBehaviour.LockOnCursor.State.Launch;
+					lockOnCursor.state = PlaneBehaviour.LockOnCursor.State.Launch;
 					SingletonBehaviour<ObjectManager>.Instance.Missiles.Add(missileBehaviour);
 				}
 			}
@@ -376,27 +375,27 @@ public class PlaneBehaviour : GameBehaviour
 				{
 					continue;
 				}
-				Vector2 viewPortPoint = enemyBehaviour.GetViewPortPoint(this.camera3d);
+				Vector2 enemyViewportPoint = enemyBehaviour.GetViewPortPoint(this.camera3d);
 				// An enemy is lockable when its viewport x falls within 0.05 to the right of the
 				// cursor's viewport x. The cursor comes from camera2d and the enemy from camera3d.
-				if (viewportPoint.x <= viewPortPoint.x && viewPortPoint.x <= viewportPoint.x + 0.05f)
+				if (cursorViewportPoint.x <= enemyViewportPoint.x && enemyViewportPoint.x <= cursorViewportPoint.x + 0.05f)
 				{
-					bool flag = false;
+					bool alreadyLocked = false;
 					// Matched by UniqId, so an enemy is never locked twice while its entry is
 					// still in lockList.
 					foreach (LockOnCursor lockedCursor in this.lockList)
 					{
 						if (lockedCursor.target.UniqId == enemyBehaviour.UniqId)
 						{
-							flag = true;
+							alreadyLocked = true;
 							break;
 						}
 					}
-					if (!flag)
+					if (!alreadyLocked)
 					{
-						LockOnCursor lockOnCursor3 = new LockOnCursor(enemyBehaviour);
-						lockOnCursor3.Timer = 0.2f;
-						this.lockList.Add(lockOnCursor3);
+						LockOnCursor lockOnCursor = new LockOnCursor(enemyBehaviour);
+						lockOnCursor.Timer = 0.2f;
+						this.lockList.Add(lockOnCursor);
 						SingletonBehaviour<SoundManager>.Instance.PlaySE(0);
 					}
 				}
@@ -409,10 +408,10 @@ public class PlaneBehaviour : GameBehaviour
 				EnemyBehaviour target = this.lockList[j].target;
 				if (target != null)
 				{
-					Vector2 viewPortPoint2 = target.GetViewPortPoint(this.camera3d);
+					Vector2 targetViewportPoint = target.GetViewPortPoint(this.camera3d);
 					// Viewport to NGUI mapping for a 640×1136 virtual screen centred on the
 					// origin. Example: viewport (0.75, 0.5) maps to (160, 0).
-					Vector3 localPosition = new Vector3((viewPortPoint2.x - 0.5f) * 640f, (viewPortPoint2.y - 0.5f) * 1136f, 0f);
+					Vector3 localPosition = new Vector3((targetViewportPoint.x - 0.5f) * 640f, (targetViewportPoint.y - 0.5f) * 1136f, 0f);
 					this.lockList[j].cursor.transform.localPosition = localPosition;
 					this.lockList[j].cursor.transform.localEulerAngles = new Vector3(0f, 0f, this.obj_camera_rot.transform.eulerAngles.z - this.obj_rot_z.transform.eulerAngles.z);
 				}

@@ -16,13 +16,13 @@ namespace Game.FSM {
             float angle = missile.parentObject.transform.localEulerAngles.z;
 
             // 回転軸を求める
-            Quaternion q1 = Quaternion.AngleAxis(angle , new Vector3(0 ,0 , -1));
+            Quaternion rotation = Quaternion.AngleAxis(angle , new Vector3(0 ,0 , -1));
 
             // 分割計算をした解答を求める。
             Vector3 target = new Vector3(0,-0.05f,0);
             // The 0.05 downward offset from the jet is rotated by the bank so the drop follows the
             // wing tilt.
-            target = missile.parentObject.transform.position + q1 * target;
+            target = missile.parentObject.transform.position + rotation * target;
 
             // モード毎ウェイトの変更
             float interval = missile.count*0.1f;
