@@ -407,7 +407,7 @@ public class CameraBehaviour : SingletonBehaviour<CameraBehaviour> {
 		}
 		else {
 			// About 5% of the remaining gap per frame at 60 fps. z is reset to 0.
-			float rate = Time.deltaTime * 3;
+			float rate = Time.deltaTime * CAMERA_SPEED;
 
 			// カメラを移動
 			this.currentPosition = new Vector3(

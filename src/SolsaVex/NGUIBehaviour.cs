@@ -29,7 +29,7 @@ namespace SolsaVex {
         /// <param name="is_pool">プール機能を利用するかどうか.</param>
         /// <param name="is_donot_destroy">DontDestroyOnLoadにするどうか.</param>
         public static GameObject Create(Transform parent_transform, string prefab_file, bool is_pool = false, bool is_donot_destroy = false) {
-            GameObject prefab = (GameObject)SingletonBehaviour<ResourceManager>.Instance.Get<GameObject>(prefab_file);
+            GameObject prefab = SingletonBehaviour<ResourceManager>.Instance.Get<GameObject>(prefab_file);
 			Debug.Assert(prefab != null); // そんなファイルなかったよ！
 
             GameObject obj = null;

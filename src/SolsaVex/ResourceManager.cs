@@ -64,7 +64,7 @@ namespace SolsaVex {
 			foreach(string file_path in file_paths) {
 				// A path already cached, even by another batch, is skipped but still counted down.
 				if(!cache.ContainsKey(file_path)) {
-                    T arg = Resources.Load<T>(file_path) as T;
+                    T arg = Resources.Load<T>(file_path);
                     // A path that fails to load is cached as null, so IsGet reports it while Get
                     // returns null.
                     cache.Add(file_path, arg);
