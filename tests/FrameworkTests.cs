@@ -45,7 +45,7 @@ public class FrameworkTests : GameTest
 		Frames(15);
 		Assert.True(sm.IsFading());
 		Assert.Equal(0.5f, GUI.color.a, 2);
-		sm.Load("B"); // issue 6.3: only the target changes
+		sm.Load("B"); // during a fade-out only the target changes
 		Frames(1);
 		Assert.Null(EngineHost.SceneName);
 		Frames(16);
